@@ -7,7 +7,6 @@ using DeepL.Models.Statistics.Domain;
 using DeepL.Utilities.Extensions;
 using DeepL.Utilities.Native;
 using DeepL.ViewModels.Helper;
-using DeepL.NativeApps.Windows.Texts;
 using MrMeeseeks.ResXToViewModelGenerator;
 
 namespace DeepL.ViewModels.UserSettings

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reactive.Linq;
 using DeepL.Models.Localization;
-using DeepL.Utilities.Reactive;
 using DeepL.ViewModels.Display;
 using DeepL.ViewModels.Helper;
 using MrMeeseeks.ResXToViewModelGenerator;
