@@ -25,7 +25,9 @@ namespace DeepL.ViewModels.UserSettings
         private CultureInfo userSelectedCultureInfo;
         private CultureInfo resultingCultureInfo;
 
-        public CultureInfo OperatingSystemCultureInfo => CultureInfo.CurrentCulture;
+        // Taken once, before the constructor applies a culture to the thread, so that later choices
+        // do not change what counts as the operating system's culture.
+        public CultureInfo OperatingSystemCultureInfo { get; } = CultureInfo.CurrentCulture;
 
         public CultureInfo UserSelectedCultureInfo
         {

@@ -94,10 +94,10 @@ namespace DeepL.ViewModels.UserSettings
         {
             UseProxy = proxyHandling.UseProxy;
             Host = proxyHandling.Host;
-            Port = proxyHandling.Port;
-            // The scheme is read last; when this runs after construction it triggers UpdatePort
-            // and overwrites the stored port with the scheme default.
+            // The scheme is read before the port; when this runs after construction it triggers
+            // UpdatePort, and the stored port then replaces that scheme default.
             ProxyProtocolSchemeIndex = (int)proxyHandling.ProtocolScheme;
+            Port = proxyHandling.Port;
         }
 
         public void WriteIntoUserPreferences()
