@@ -38,7 +38,9 @@ namespace Tests
             shortcuts.SetScreenCaptureHotkey(Key.F11);
             Assert.Equal((Key.F8, false), (host.Store.ScreenCaptureKey, shortcuts.CaptureScreenShortcutConflict.Flag));
 
+            // Quicky on C while Custom: the reset must turn it off before it goes back to Default.
             shortcuts.SetCustomHotkey(Key.F9);
+            shortcuts.QuickyActivationState = true;
             shortcuts.SetScreenCaptureHotkey(Key.F7);
             shortcuts.RestoreDefaultSettings();
 
