@@ -1,7 +1,6 @@
 // Plays the host of the settings screen: creates the host's stand-ins and the composition, then uses
 // each setting once as the settings window would, printing what the view models give back.
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -19,9 +18,10 @@ var messageBox = new MessageBox();
 var folderDialog = new FolderDialog();
 var events = new EventPublisher();
 var dna3009 = new Dna3009 { ShowPdfTranslationOptions = true };
+var currentCulture = new CurrentCultureHolder();
 using var composition = new UserSettingsComposition(store, store, store, store, store, shortcutStatus, autoRun, new MainThread(),
-    messageBox, messageBox, folderDialog, events, new Cultures(), new SupportedOcrLanguages(), new CurrentCultureHolder(),
-    new CurrentCultureHolder(), dna3009, new UsKeyboardLayout());
+    messageBox, messageBox, folderDialog, events, new Cultures(), new SupportedOcrLanguages(), currentCulture,
+    currentCulture, dna3009, new UsKeyboardLayout());
 var settings = composition.SettingsViewModel;
 var language = settings.CultureInfoSettingsViewModel;
 var shortcuts = composition.ShortcutSettingsViewModel;

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Reactive.Disposables;
 using DeepL.Models.Localization;
 using DeepL.Models.OptionsHandling;
@@ -63,7 +62,7 @@ namespace DeepL.ViewModels.UserSettings
             OcrSettingsViewModel = new OcrSettingsViewModel(
                 supportedOcrLanguages,
                 userPreferencesHandling,
-                (CultureInfo culture) => new OcrLanguageSettingViewModel(culture, cultures),
+                culture => new OcrLanguageSettingViewModel(culture, cultures),
                 compositeDisposable,
                 currentCultureInfo);
             SettingsViewModel = new SettingsViewModel(
