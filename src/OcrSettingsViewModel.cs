@@ -83,9 +83,10 @@ namespace DeepL.ViewModels.UserSettings
                 // With one selected, only the unselected rows can be toggled, so the last
                 // selection cannot be cleared. With two, every row can be toggled. At three or
                 // more, only the selected rows can be toggled, so the user can deselect but not
-                // add. Zero selected leaves every row unavailable.
+                // add. With none selected, every row can be toggled.
                 viewModel.IsAvailable = numberSelectedOcrLanguages switch
                 {
+                    0 => true,
                     1 when !viewModel.IsSelected => true,
                     > 1 when numberSelectedOcrLanguages < maxSelectedOcrLanguages => true,
                     _ when numberSelectedOcrLanguages >= maxSelectedOcrLanguages => viewModel.IsSelected,

@@ -31,8 +31,8 @@ namespace DeepL.ViewModels.UserSettings
                     {
                         // The timer callback may run off the UI thread, so the property change can
                         // be raised from there.
-                        Flag = false;
                         serialDisposable.Disposable = Disposable.Empty;
+                        Flag = false;
                     });
                  }
             }

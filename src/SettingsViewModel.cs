@@ -205,16 +205,16 @@ namespace DeepL.ViewModels.UserSettings
             // and is added on the main scheduler, because CurrentProcesses is bound to the UI and
             // must only change there.
             var subject = new System.Reactive.Subjects.Subject<ProcessInfo>();
-            var subs = subject
+            subject
                 .ObserveOn(mainScheduler.MainScheduler)
                 .Subscribe(CurrentProcesses.Add);
 
             Task.Run(() =>
             {
-                // The subject and its subscription are disposed once every process has been pushed
-                // and the sequence completed, so each refresh leaves no subscription behind.
+                // The subject is disposed once every process has been pushed and the sequence
+                // completed. The subscription ends by itself when that completion reaches the main
+                // scheduler, after the queued entries, so each refresh leaves no subscription behind.
                 using (subject)
-                using (subs)
                 {
                     foreach (var processInfo in EvaluateCurrentProcesses())
                     {

@@ -195,6 +195,7 @@ namespace DeepL.ViewModels.UserSettings
                 }
                 else
                 {
+                    RaisePropertyChanged();
                     CaptureScreenShortcutConflict.Flag = true;
                 }
             }

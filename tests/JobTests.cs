@@ -137,6 +137,9 @@ namespace Tests
             rows[1].IsSelected = true;
 
             Assert.Equal(new[] { "en", "fr" }, host.Store.ScreenCaptureLanguages.Select(culture => culture.Name));
+
+            using var noneStored = new Host();
+            Assert.All(noneStored.Composition.OcrSettingsViewModel.OcrLanguages, row => Assert.True(row.IsAvailable));
         }
 
         [Fact]
