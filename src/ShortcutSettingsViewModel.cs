@@ -100,16 +100,15 @@ namespace DeepL.ViewModels.UserSettings
             get => userPreferencesHandling.CustomShortcutKey ?? shortcutDefaultHotkey;
             private set
             {
-                var key = value;
                 // Keys the converter rejects are ignored without a conflict warning, but the text
                 // notifications below still fire so the view drops the refused key.
-                if (HotkeyShortcutConverter.IsValid(key))
+                if (HotkeyShortcutConverter.IsValid(value))
                 {
                     // Checks the candidate key against the current states; a clash leaves the
                     // stored key as it was and shows the timed warning.
-                    if (AreShortcutsValid(ShortcutActivationState, key, QuickyActivationState, QuickyHotkey,ScreenCaptureActivationState,ScreenCaptureHotkey))
+                    if (AreShortcutsValid(ShortcutActivationState, value, QuickyActivationState, QuickyHotkey,ScreenCaptureActivationState,ScreenCaptureHotkey))
                     {
-                        userPreferencesHandling.CustomShortcutKey = key;
+                        userPreferencesHandling.CustomShortcutKey = value;
                         RaisePropertyChanged();
                     }
                     else
@@ -216,14 +215,14 @@ namespace DeepL.ViewModels.UserSettings
         public ShortcutSettingsViewModel(
             IUserPreferencesHandling userPreferencesHandling,
             IKeyToTextInCurrentKeyboardLayout keyToTextInCurrentKeyboardLayout,
-            Func<TimeSpan,ISelfResettingFlagViewModel> selfResettingTextPropertyViewModelFactory,
+            Func<TimeSpan,ISelfResettingFlagViewModel> selfResettingFlagViewModelFactory,
             ICurrentTextsViewModel currentTextsViewModel,
             IShortcutStatusChanger shortcutStatusChanger)
         {
-            StandardShortcutConflict = selfResettingTextPropertyViewModelFactory(shortcutConflictToastTimeout);
-            CustomShortcutConflict = selfResettingTextPropertyViewModelFactory(shortcutConflictToastTimeout);
-            QuickyShortcutConflict = selfResettingTextPropertyViewModelFactory(shortcutConflictToastTimeout);
-            CaptureScreenShortcutConflict = selfResettingTextPropertyViewModelFactory(shortcutConflictToastTimeout);
+            StandardShortcutConflict = selfResettingFlagViewModelFactory(shortcutConflictToastTimeout);
+            CustomShortcutConflict = selfResettingFlagViewModelFactory(shortcutConflictToastTimeout);
+            QuickyShortcutConflict = selfResettingFlagViewModelFactory(shortcutConflictToastTimeout);
+            CaptureScreenShortcutConflict = selfResettingFlagViewModelFactory(shortcutConflictToastTimeout);
 
             this.userPreferencesHandling = userPreferencesHandling;
             this.keyToTextInCurrentKeyboardLayout = keyToTextInCurrentKeyboardLayout;
@@ -429,7 +428,7 @@ namespace DeepL.ViewModels.UserSettings
         /// </summary>
         private static bool AreShortcutsValid(
             ShortcutActivationState shortcutActivationState,
-            Key customHostKey,
+            Key customHotkey,
             bool quickyActivationState,
             Key quickyKey,
             bool captureScreenActivationState,
@@ -440,7 +439,7 @@ namespace DeepL.ViewModels.UserSettings
             var clickyKey = shortcutActivationState switch
             {
                 ShortcutActivationState.Default => (Key?)Key.C,
-                ShortcutActivationState.Custom => customHostKey,
+                ShortcutActivationState.Custom => customHotkey,
                 _ => null
             };
             var quickiesKey = quickyActivationState ? quickyKey : (Key?)null;
