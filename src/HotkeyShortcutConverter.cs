@@ -20,12 +20,12 @@ namespace DeepL.ViewModels.UserSettings
         /// </summary>
         public static string? Convert(Key key)
         {
-            if (!keys.TryGetValue(key, out var modifier))
+            if (!keys.TryGetValue(key, out var text))
             {
                 return null;
             }
 
-            return modifier;
+            return text;
         }
 
         public static bool IsValid(Key key)
