@@ -97,8 +97,7 @@ namespace DeepL.ViewModels.UserSettings
 
         private void SaveOcrLanguageSettings()
         {
-            var newOcrLanguages = ocrLanguageViewModels.Where(ocrLanguageViewModel => ocrLanguageViewModel.IsSelected).Select(ocrLanguageViewModel => ocrLanguageViewModel.OcrLanguage).ToArray();
-            userPreferencesHandling.ScreenCaptureLanguages = newOcrLanguages;
+            userPreferencesHandling.ScreenCaptureLanguages = ocrLanguageViewModels.Where(ocrLanguageViewModel => ocrLanguageViewModel.IsSelected).Select(ocrLanguageViewModel => ocrLanguageViewModel.OcrLanguage).ToArray();
         }
 
         /// <summary>
